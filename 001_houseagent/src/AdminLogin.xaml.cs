@@ -9,7 +9,6 @@ using Newtonsoft.Json.Linq;
 using Xamarin.Essentials;
 using houseagent.Resources;
 using Plugin.DeviceInfo;
-using Plugin.FirebasePushNotification;
 
 namespace houseagent
 {

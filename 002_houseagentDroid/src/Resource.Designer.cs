@@ -1,3 +1,4 @@
+#pragma warning disable 1591
 [assembly: global::Android.Runtime.ResourceDesignerAttribute ("houseagent.Droid.Resource", IsApplication=true)]
 
 namespace houseagent.Droid {
@@ -7,5 +8,14 @@ namespace houseagent.Droid {
 		static Resource() {
 			global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 		}
+        public partial class Style {
+            static Style() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Style() {
+            }
+        }
 	}
 }
+#pragma warning restore 1591
