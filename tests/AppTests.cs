@@ -72,6 +72,7 @@ namespace houseagent.Tests
         [Theory]
         [InlineData(HttpStatusCode.OK, "{'loginResult':{'status':'fail','msg':'帳號或密碼錯誤'}}", "alert: 錯誤 | 帳號或密碼錯誤 | 確定")]
         [InlineData(HttpStatusCode.NotFound, "", "alert: 錯誤 | 回應:NotFound | OK")]
+        [InlineData(HttpStatusCode.OK, "{bad}", "alert: 錯誤 | Invalid")]
         public async Task LoginFailureShowsAlert(HttpStatusCode status, string reply, string alert)
         {
             Preferences.Set("deviceID", "saved-device");

@@ -139,50 +139,57 @@ namespace houseagent
         /// <param name="json"></param>
         private async void api_LoginAsync(string json)
         {
-            if (App.client == null) { App.client = new HttpClient(); }
-
-            var content = new StringContent(json, System.Text.Encoding.UTF8, "application/json");
-
-            HttpResponseMessage response = await App.client.PostAsync(App.apiurl + "login", content);
-
-            if (response.IsSuccessStatusCode)
+            try
             {
+                if (App.client == null) { App.client = new HttpClient(); }
 
-                var responseResult = await response.Content.ReadAsStringAsync();
-                responseResult = responseResult.Trim();
-                // Only a body that looks like a JSON object is parsed; any other body leaves the
-                // page as it is, with no message.
-                if (responseResult.StartsWith("{") && responseResult.EndsWith("}"))
+                var content = new StringContent(json, System.Text.Encoding.UTF8, "application/json");
+
+                HttpResponseMessage response = await App.client.PostAsync(App.apiurl + "login", content);
+
+                if (response.IsSuccessStatusCode)
                 {
-                    JObject jsonObject = JObject.Parse(responseResult);
-                    if (jsonObject.ContainsKey("loginResult"))
+
+                    var responseResult = await response.Content.ReadAsStringAsync();
+                    responseResult = responseResult.Trim();
+                    // Only a body that looks like a JSON object is parsed; any other body leaves the
+                    // page as it is, with no message.
+                    if (responseResult.StartsWith("{") && responseResult.EndsWith("}"))
                     {
-                        JObject ret = jsonObject["loginResult"] as JObject;
-
-                        // A status other than "ok" or "fail", or a missing status, shows nothing.
-                        if (ret.ContainsKey("status") && ret["status"].ToString().Equals("ok"))
+                        JObject jsonObject = JObject.Parse(responseResult);
+                        if (jsonObject.ContainsKey("loginResult"))
                         {
-                            App.key = ret["checkCode"].ToString();
-                            App.userNo = ret["userNo"].ToString();
-                            // MainNavPage becomes the navigation root in place of this page, so
-                            // the login page is dropped from the back stack.
-                            App._MainNavPage = new MainNavPage();
-                            Application.Current.MainPage = new NavigationPage(App._MainNavPage);
-                            App._MainNavPage.loadURL();
+                            JObject ret = jsonObject["loginResult"] as JObject;
 
-                        }
-                        else if (ret.ContainsKey("status") && ret["status"].ToString().Equals("fail"))
-                        {
-                            await DisplayAlert("錯誤", ret["msg"].ToString(), "確定");
+                            // A status other than "ok" or "fail", or a missing status, shows nothing.
+                            if (ret.ContainsKey("status") && ret["status"].ToString().Equals("ok"))
+                            {
+                                App.key = ret["checkCode"].ToString();
+                                App.userNo = ret["userNo"].ToString();
+                                // MainNavPage becomes the navigation root in place of this page, so
+                                // the login page is dropped from the back stack.
+                                App._MainNavPage = new MainNavPage();
+                                Application.Current.MainPage = new NavigationPage(App._MainNavPage);
+                                App._MainNavPage.loadURL();
+
+                            }
+                            else if (ret.ContainsKey("status") && ret["status"].ToString().Equals("fail"))
+                            {
+                                await DisplayAlert("錯誤", ret["msg"].ToString(), "確定");
+                            }
                         }
                     }
-                }
 
+                }
+                else
+                {
+                    // Non-success HTTP responses show the status code.
+                    await DisplayAlert("錯誤", "回應:" + response.StatusCode, "OK");
+                }
             }
-            else
+            catch (Exception ex)
             {
-                // Non-success HTTP responses show the status code.
-                await DisplayAlert("錯誤", "回應:" + response.StatusCode, "OK");
+                await DisplayAlert("錯誤", ex.Message, "OK");
             }
         }
         #endregion

@@ -1,5 +1,5 @@
-// Stand-in for Xamarin.Forms' Android platform, no renderer: Forms.Init gives Xamarin.Forms this machine's
-// services; LoadApplication is the phone's screen and fingers, as text lines (see the README).
+// Stand-in for Xamarin.Forms' Android platform: Forms.Init gives Forms this machine's services;
+// LoadApplication is the screen, as text lines (see the README).
 using System;
 using System.Collections.Generic;
 using System.IO;
