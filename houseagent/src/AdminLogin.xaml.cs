@@ -66,7 +66,7 @@ namespace houseagent
             }
         }
 
-        #region Eat
+        #region Login
         private void btn_submit_Clicked(object sender, EventArgs e)
         {
             loginProcess();
